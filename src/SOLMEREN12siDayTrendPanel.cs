@@ -231,13 +231,12 @@ namespace NinjaTrader.NinjaScript.Indicators.SOLMEREN123
             RenderTarget.AntialiasMode = SharpDX.Direct2D1.AntialiasMode.PerPrimitive;
             RenderTarget.AntialiasMode = oldAntialiasMode;
 			
-			// The boxes use nPixelOriginx and nPixelOriginy as given, while the labels below also
-			// add ChartPanel.X and ChartPanel.Y. The two line up only when the panel starts at
-			// 0,0.
+			// The boxes, like the labels below, add ChartPanel.X and ChartPanel.Y to nPixelOriginx
+			// and nPixelOriginy, so each label starts on its box wherever the panel starts.
 			RectangleF Box = new RectangleF(20, 20, 40, 40);
 			// The first eight boxes are 35 pixels wide at offsets 0, 35, ..., 245. The hour and
 			// day boxes are 45 wide, so their offsets step by 45.
-			Box = new RectangleF(nPixelOriginx, nPixelOriginy, 35, 15);
+			Box = new RectangleF(ChartPanel.X+nPixelOriginx, ChartPanel.Y+nPixelOriginy, 35, 15);
 			
 			if (bSwingArm1Long)
 				RenderTarget.FillRectangle(Box, dxmBrushes["pBullBrush"].DxBrush);			
@@ -246,7 +245,7 @@ namespace NinjaTrader.NinjaScript.Indicators.SOLMEREN123
 			
 			RenderTarget.DrawRectangle(Box, dxmBrushes["pOutlineBrush"].DxBrush);
 			
-			Box = new RectangleF(nPixelOriginx+35, nPixelOriginy, 35, 15);
+			Box = new RectangleF(ChartPanel.X+nPixelOriginx+35, ChartPanel.Y+nPixelOriginy, 35, 15);
 			if (bSwingArm2Long)
 				RenderTarget.FillRectangle(Box, dxmBrushes["pBullBrush"].DxBrush);			
 			 else 
@@ -254,7 +253,7 @@ namespace NinjaTrader.NinjaScript.Indicators.SOLMEREN123
 		
 			RenderTarget.DrawRectangle(Box, dxmBrushes["pOutlineBrush"].DxBrush);
 			
-			Box = new RectangleF(nPixelOriginx+70, nPixelOriginy, 35, 15);
+			Box = new RectangleF(ChartPanel.X+nPixelOriginx+70, ChartPanel.Y+nPixelOriginy, 35, 15);
 			if (bSwingArm3Long)
 				RenderTarget.FillRectangle(Box, dxmBrushes["pBullBrush"].DxBrush);	
 			 else 
@@ -262,7 +261,7 @@ namespace NinjaTrader.NinjaScript.Indicators.SOLMEREN123
 			
 			RenderTarget.DrawRectangle(Box, dxmBrushes["pOutlineBrush"].DxBrush);
 			
-			Box = new RectangleF(nPixelOriginx+105, nPixelOriginy, 35, 15);
+			Box = new RectangleF(ChartPanel.X+nPixelOriginx+105, ChartPanel.Y+nPixelOriginy, 35, 15);
 			if (bSwingArm5Long)
 				RenderTarget.FillRectangle(Box, dxmBrushes["pBullBrush"].DxBrush);			
 			 else 
@@ -270,7 +269,7 @@ namespace NinjaTrader.NinjaScript.Indicators.SOLMEREN123
 			
 			RenderTarget.DrawRectangle(Box, dxmBrushes["pOutlineBrush"].DxBrush);
 			
-			Box = new RectangleF(nPixelOriginx+140, nPixelOriginy, 35, 15);
+			Box = new RectangleF(ChartPanel.X+nPixelOriginx+140, ChartPanel.Y+nPixelOriginy, 35, 15);
 			if (bSwingArm10Long)
 				RenderTarget.FillRectangle(Box, dxmBrushes["pBullBrush"].DxBrush);			
 			 else 
@@ -278,7 +277,7 @@ namespace NinjaTrader.NinjaScript.Indicators.SOLMEREN123
 			
 			RenderTarget.DrawRectangle(Box, dxmBrushes["pOutlineBrush"].DxBrush);
 			
-			Box = new RectangleF(nPixelOriginx+175, nPixelOriginy, 35, 15);
+			Box = new RectangleF(ChartPanel.X+nPixelOriginx+175, ChartPanel.Y+nPixelOriginy, 35, 15);
 			if (bSwingArm15Long)
 				RenderTarget.FillRectangle(Box, dxmBrushes["pBullBrush"].DxBrush);			
 			 else 
@@ -286,7 +285,7 @@ namespace NinjaTrader.NinjaScript.Indicators.SOLMEREN123
 			
 			RenderTarget.DrawRectangle(Box, dxmBrushes["pOutlineBrush"].DxBrush);
 			
-			Box = new RectangleF(nPixelOriginx+210, nPixelOriginy, 35, 15);
+			Box = new RectangleF(ChartPanel.X+nPixelOriginx+210, ChartPanel.Y+nPixelOriginy, 35, 15);
 			if (bSwingArm30Long)
 				RenderTarget.FillRectangle(Box, dxmBrushes["pBullBrush"].DxBrush);			
 			 else 
@@ -294,7 +293,7 @@ namespace NinjaTrader.NinjaScript.Indicators.SOLMEREN123
 			
 			RenderTarget.DrawRectangle(Box, dxmBrushes["pOutlineBrush"].DxBrush);
 			
-			Box = new RectangleF(nPixelOriginx+245, nPixelOriginy, 35, 15);
+			Box = new RectangleF(ChartPanel.X+nPixelOriginx+245, ChartPanel.Y+nPixelOriginy, 35, 15);
 			if (bSwingArm60Long)
 				RenderTarget.FillRectangle(Box, dxmBrushes["pBullBrush"].DxBrush);			
 			 else 
@@ -305,7 +304,7 @@ namespace NinjaTrader.NinjaScript.Indicators.SOLMEREN123
 			// 280 is 245 plus 35. The next offsets, 315+10, 350+20 and 385+30, give 325, 370 and
 			// 415, which are 45 apart. With an origin of 600, the 2HR box spans 880 to 925 and the
 			// 4HR box spans 925 to 970.
-			Box = new RectangleF(nPixelOriginx+280, nPixelOriginy, 45, 15);					
+			Box = new RectangleF(ChartPanel.X+nPixelOriginx+280, ChartPanel.Y+nPixelOriginy, 45, 15);					
 			if (bSwingArm120Long)
 				RenderTarget.FillRectangle(Box, dxmBrushes["pBullBrush"].DxBrush);			
 			 else 
@@ -313,7 +312,7 @@ namespace NinjaTrader.NinjaScript.Indicators.SOLMEREN123
 			
 			RenderTarget.DrawRectangle(Box, dxmBrushes["pOutlineBrush"].DxBrush);
 			
-			Box = new RectangleF(nPixelOriginx+315+10, nPixelOriginy, 45, 15);					
+			Box = new RectangleF(ChartPanel.X+nPixelOriginx+315+10, ChartPanel.Y+nPixelOriginy, 45, 15);					
 			if (bSwingArm240Long)
 				RenderTarget.FillRectangle(Box, dxmBrushes["pBullBrush"].DxBrush);			
 			 else 
@@ -321,7 +320,7 @@ namespace NinjaTrader.NinjaScript.Indicators.SOLMEREN123
 			
 			RenderTarget.DrawRectangle(Box, dxmBrushes["pOutlineBrush"].DxBrush);
 			
-			Box = new RectangleF(nPixelOriginx+350+20, nPixelOriginy, 45, 15);					
+			Box = new RectangleF(ChartPanel.X+nPixelOriginx+350+20, ChartPanel.Y+nPixelOriginy, 45, 15);					
 			if (bSwingArm480Long)
 				RenderTarget.FillRectangle(Box, dxmBrushes["pBullBrush"].DxBrush);			
 			 else 
@@ -329,7 +328,7 @@ namespace NinjaTrader.NinjaScript.Indicators.SOLMEREN123
 			
 			RenderTarget.DrawRectangle(Box, dxmBrushes["pOutlineBrush"].DxBrush);
 			
-			Box = new RectangleF(nPixelOriginx+385+30, nPixelOriginy, 45, 15);					
+			Box = new RectangleF(ChartPanel.X+nPixelOriginx+385+30, ChartPanel.Y+nPixelOriginy, 45, 15);					
 			if (bSwingArmDayLong)
 				RenderTarget.FillRectangle(Box, dxmBrushes["pBullBrush"].DxBrush);			
 			 else 
