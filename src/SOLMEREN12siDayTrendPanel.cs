@@ -229,7 +229,6 @@ namespace NinjaTrader.NinjaScript.Indicators.SOLMEREN123
 			base.OnRender(chartControl, chartScale);
 			AntialiasMode oldAntialiasMode = RenderTarget.AntialiasMode;
             RenderTarget.AntialiasMode = SharpDX.Direct2D1.AntialiasMode.PerPrimitive;
-            RenderTarget.AntialiasMode = oldAntialiasMode;
 			
 			// The boxes, like the labels below, add ChartPanel.X and ChartPanel.Y to nPixelOriginx
 			// and nPixelOriginy, so each label starts on its box wherever the panel starts.
@@ -512,6 +511,8 @@ namespace NinjaTrader.NinjaScript.Indicators.SOLMEREN123
 				strText = "DAY";
 						
 			RenderTarget.DrawText(strText, testFontFormat1, layoutRect1, dxmBrushes["pFontColor"].DxBrush);			
+			testFontFormat1.Dispose();
+			RenderTarget.AntialiasMode = oldAntialiasMode;
 		}
 		
 		/// <summary>
