@@ -8,7 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Xml.Serialization;
-using NAMESPACE = NinjaTrader.NinjaScript.Indicators.SOLMEREN123;
 using NinjaTrader.Cbi;
 using NinjaTrader.Core;
 using NinjaTrader.Data;
@@ -232,10 +231,9 @@ namespace NinjaTrader.NinjaScript.Indicators.SOLMEREN123
 			
 			// The boxes, like the labels below, add ChartPanel.X and ChartPanel.Y to nPixelOriginx
 			// and nPixelOriginy, so each label starts on its box wherever the panel starts.
-			RectangleF Box = new RectangleF(20, 20, 40, 40);
 			// The first eight boxes are 35 pixels wide at offsets 0, 35, ..., 245. The hour and
 			// day boxes are 45 wide, so their offsets step by 45.
-			Box = new RectangleF(ChartPanel.X+nPixelOriginx, ChartPanel.Y+nPixelOriginy, 35, 15);
+			RectangleF Box = new RectangleF(ChartPanel.X+nPixelOriginx, ChartPanel.Y+nPixelOriginy, 35, 15);
 			
 			if (bSwingArm1Long)
 				RenderTarget.FillRectangle(Box, dxmBrushes["pBullBrush"].DxBrush);			
@@ -522,7 +520,6 @@ namespace NinjaTrader.NinjaScript.Indicators.SOLMEREN123
 		/// </summary>
 		private Vector2 FindIntersection(Vector2 p1, Vector2 p2, Vector2 p3, Vector2 p4)
 		{
-		    Vector2 intersection = new Vector2();
 		    // Get A,B of first line - points : p1 to p2
 		    float A1 = p2.X - p1.X;
 		    float B1 = p2.Y - p1.Y;
@@ -536,9 +533,7 @@ namespace NinjaTrader.NinjaScript.Indicators.SOLMEREN123
 		    // Get the intersection point
 		    float t1 = ((p1.X - p3.X) * B2 + (p3.Y - p1.Y) * A2) / cross;
 
-		    intersection = new Vector2(p1.X + (A1 * t1), p1.Y + (B1 * t1));
-
-		    return intersection;
+		    return new Vector2(p1.X + (A1 * t1), p1.Y + (B1 * t1));
 		 } 
 		
 		#region Properties
@@ -588,8 +583,6 @@ namespace NinjaTrader.NinjaScript.Indicators.SOLMEREN123
 
 		private void DrawRegionBetweenSeries(ChartScale chartScale, Series<double> firstSeries, Series<double> secondSeries, string upperColor, string lowerColor, int displacement)
 		{
-			string errorMessage = String.Empty;
-
 			// Create collections for plotting points to stroke and points to fill
 			List<Vector2> firstPoints = new List<Vector2>();
 			List<Vector2> secondPoints = new List<Vector2>();
@@ -623,7 +616,7 @@ namespace NinjaTrader.NinjaScript.Indicators.SOLMEREN123
 				if (firstPoint)
 				{				
 					firstPoint = false;
-					if (firstPoints[i].Y == secondPoints[i].Y || firstPoints[i].Y == secondPoints[i].Y)
+					if (firstPoints[i].Y == secondPoints[i].Y)
 					{				
 						firstPoint = true;											
 						lastStart = i;						
