@@ -696,8 +696,8 @@ namespace NinjaTrader.NinjaScript.Indicators.SOLMEREN123
 		/// </summary>
 		public void CallSwingBar(int nTimeFrame,ref bool bSwingArmLongActivated)
 		{
-			NorreFen db_FiDayTrend = this.NorreFen(nSwingSize, true, nTimeFrame);				
-			if (db_FiDayTrend.TrendIs[0] == 1)
+			NorreFen norreFen = this.NorreFen(nSwingSize, true, nTimeFrame);				
+			if (norreFen.TrendIs[0] == 1)
 				bSwingArmLongActivated = true;
 			else
 				bSwingArmLongActivated = false;
