@@ -336,8 +336,8 @@ namespace NinjaTrader.NinjaScript.Indicators.SOLMEREN123
 			Vector2 startPoint = new Vector2(ChartPanel.X+nPixelOriginx, ChartPanel.Y+nPixelOriginy);
 			// Text is drawn at 12 pixels in Arial. The layout rectangle is as large as the whole
 			// panel, so a label is not clipped or wrapped to its box width.
-			TextFormat testFontFormat1 = new TextFormat(Globals.DirectWriteFactory, "Arial", 12);			
-			RectangleF layoutRect1 = new RectangleF(startPoint.X, startPoint.Y, ChartPanel.W, ChartPanel.H);
+			TextFormat labelFormat = new TextFormat(Globals.DirectWriteFactory, "Arial", 12);			
+			RectangleF labelRect = new RectangleF(startPoint.X, startPoint.Y, ChartPanel.W, ChartPanel.H);
 					
 			string strText = "";
 			
@@ -352,10 +352,10 @@ namespace NinjaTrader.NinjaScript.Indicators.SOLMEREN123
 			else	
 				strText = "1";
 			
-			RenderTarget.DrawText(strText, testFontFormat1, layoutRect1, dxmBrushes["pFontColor"].DxBrush);		
+			RenderTarget.DrawText(strText, labelFormat, labelRect, dxmBrushes["pFontColor"].DxBrush);		
 			
 			startPoint = new Vector2(ChartPanel.X+nPixelOriginx+35, ChartPanel.Y+nPixelOriginy);				
-			layoutRect1 = new RectangleF(startPoint.X, startPoint.Y, ChartPanel.W, ChartPanel.H);
+			labelRect = new RectangleF(startPoint.X, startPoint.Y, ChartPanel.W, ChartPanel.H);
 			
 			if (bZone21Hit)
 				strText = "2:Z1";
@@ -366,10 +366,10 @@ namespace NinjaTrader.NinjaScript.Indicators.SOLMEREN123
 			else	
 				strText = "2";
 						
-			RenderTarget.DrawText(strText, testFontFormat1, layoutRect1, dxmBrushes["pFontColor"].DxBrush);			
+			RenderTarget.DrawText(strText, labelFormat, labelRect, dxmBrushes["pFontColor"].DxBrush);			
 	
 			startPoint = new Vector2(ChartPanel.X+nPixelOriginx+70, ChartPanel.Y+nPixelOriginy);				
-			layoutRect1 = new RectangleF(startPoint.X, startPoint.Y, ChartPanel.W, ChartPanel.H);
+			labelRect = new RectangleF(startPoint.X, startPoint.Y, ChartPanel.W, ChartPanel.H);
 			
 			if (bZone31Hit)
 				strText = "3:Z1";
@@ -380,10 +380,10 @@ namespace NinjaTrader.NinjaScript.Indicators.SOLMEREN123
 			else	
 				strText = "3";
 						
-			RenderTarget.DrawText(strText, testFontFormat1, layoutRect1, dxmBrushes["pFontColor"].DxBrush);			
+			RenderTarget.DrawText(strText, labelFormat, labelRect, dxmBrushes["pFontColor"].DxBrush);			
 			
 			startPoint = new Vector2(ChartPanel.X+nPixelOriginx+105, ChartPanel.Y+nPixelOriginy);				
-			layoutRect1 = new RectangleF(startPoint.X, startPoint.Y, ChartPanel.W, ChartPanel.H);
+			labelRect = new RectangleF(startPoint.X, startPoint.Y, ChartPanel.W, ChartPanel.H);
 			
 			if (bZone51Hit)
 				strText = "5:Z1";
@@ -394,10 +394,10 @@ namespace NinjaTrader.NinjaScript.Indicators.SOLMEREN123
 			else	
 				strText = "5";
 						
-			RenderTarget.DrawText(strText, testFontFormat1, layoutRect1, dxmBrushes["pFontColor"].DxBrush);			
+			RenderTarget.DrawText(strText, labelFormat, labelRect, dxmBrushes["pFontColor"].DxBrush);			
 
 			startPoint = new Vector2(ChartPanel.X+nPixelOriginx+140, ChartPanel.Y+nPixelOriginy);				
-			layoutRect1 = new RectangleF(startPoint.X, startPoint.Y, ChartPanel.W, ChartPanel.H);
+			labelRect = new RectangleF(startPoint.X, startPoint.Y, ChartPanel.W, ChartPanel.H);
 			
 			if (bZone101Hit)
 				strText = "10:Z1";
@@ -408,10 +408,10 @@ namespace NinjaTrader.NinjaScript.Indicators.SOLMEREN123
 			else	
 				strText = "10";
 						
-			RenderTarget.DrawText(strText, testFontFormat1, layoutRect1, dxmBrushes["pFontColor"].DxBrush);				
+			RenderTarget.DrawText(strText, labelFormat, labelRect, dxmBrushes["pFontColor"].DxBrush);				
 	
 			startPoint = new Vector2(ChartPanel.X+nPixelOriginx+175, ChartPanel.Y+nPixelOriginy);				
-			layoutRect1 = new RectangleF(startPoint.X, startPoint.Y, ChartPanel.W, ChartPanel.H);
+			labelRect = new RectangleF(startPoint.X, startPoint.Y, ChartPanel.W, ChartPanel.H);
 			
 			if (bZone151Hit)
 				strText = "15:Z1";
@@ -422,10 +422,10 @@ namespace NinjaTrader.NinjaScript.Indicators.SOLMEREN123
 			else	
 				strText = "15";
 						
-			RenderTarget.DrawText(strText, testFontFormat1, layoutRect1, dxmBrushes["pFontColor"].DxBrush);						
+			RenderTarget.DrawText(strText, labelFormat, labelRect, dxmBrushes["pFontColor"].DxBrush);						
 
 			startPoint = new Vector2(ChartPanel.X+nPixelOriginx+210, ChartPanel.Y+nPixelOriginy);				
-			layoutRect1 = new RectangleF(startPoint.X, startPoint.Y, ChartPanel.W, ChartPanel.H);
+			labelRect = new RectangleF(startPoint.X, startPoint.Y, ChartPanel.W, ChartPanel.H);
 			
 			if (bZone301Hit)
 				strText = "30:Z1";
@@ -436,11 +436,11 @@ namespace NinjaTrader.NinjaScript.Indicators.SOLMEREN123
 			else	
 				strText = "30";
 
-			RenderTarget.DrawText(strText, testFontFormat1, layoutRect1, dxmBrushes["pFontColor"].DxBrush);							
-			RenderTarget.DrawText(strText, testFontFormat1, layoutRect1, dxmBrushes["pFontColor"].DxBrush);							
+			RenderTarget.DrawText(strText, labelFormat, labelRect, dxmBrushes["pFontColor"].DxBrush);							
+			RenderTarget.DrawText(strText, labelFormat, labelRect, dxmBrushes["pFontColor"].DxBrush);							
 
 			startPoint = new Vector2(ChartPanel.X+nPixelOriginx+245, ChartPanel.Y+nPixelOriginy);				
-			layoutRect1 = new RectangleF(startPoint.X, startPoint.Y, ChartPanel.W, ChartPanel.H);
+			labelRect = new RectangleF(startPoint.X, startPoint.Y, ChartPanel.W, ChartPanel.H);
 			
 			if (bZone601Hit)
 				strText = "60:Z1";
@@ -451,10 +451,10 @@ namespace NinjaTrader.NinjaScript.Indicators.SOLMEREN123
 			else	
 				strText = "60";
 						
-			RenderTarget.DrawText(strText, testFontFormat1, layoutRect1, dxmBrushes["pFontColor"].DxBrush);			
+			RenderTarget.DrawText(strText, labelFormat, labelRect, dxmBrushes["pFontColor"].DxBrush);			
 
 			startPoint = new Vector2(ChartPanel.X+nPixelOriginx+280, ChartPanel.Y+nPixelOriginy);				
-			layoutRect1 = new RectangleF(startPoint.X, startPoint.Y, ChartPanel.W, ChartPanel.H);
+			labelRect = new RectangleF(startPoint.X, startPoint.Y, ChartPanel.W, ChartPanel.H);
 			
 			if (bZone1201Hit)
 				strText = "2HR:Z1";
@@ -465,11 +465,11 @@ namespace NinjaTrader.NinjaScript.Indicators.SOLMEREN123
 			else	
 				strText = "2HR";
 						
-			RenderTarget.DrawText(strText, testFontFormat1, layoutRect1, dxmBrushes["pFontColor"].DxBrush);			
+			RenderTarget.DrawText(strText, labelFormat, labelRect, dxmBrushes["pFontColor"].DxBrush);			
 
 			// These offsets must match the box offsets above, or the label drifts from its box.
 			startPoint = new Vector2(ChartPanel.X+nPixelOriginx+315+10, ChartPanel.Y+nPixelOriginy);				
-			layoutRect1 = new RectangleF(startPoint.X, startPoint.Y, ChartPanel.W, ChartPanel.H);
+			labelRect = new RectangleF(startPoint.X, startPoint.Y, ChartPanel.W, ChartPanel.H);
 			
 			if (bZone2401Hit)
 				strText = "4HR:Z1";
@@ -480,10 +480,10 @@ namespace NinjaTrader.NinjaScript.Indicators.SOLMEREN123
 			else	
 				strText = "4HR";
 						
-			RenderTarget.DrawText(strText, testFontFormat1, layoutRect1, dxmBrushes["pFontColor"].DxBrush);			
+			RenderTarget.DrawText(strText, labelFormat, labelRect, dxmBrushes["pFontColor"].DxBrush);			
 
 			startPoint = new Vector2(ChartPanel.X+nPixelOriginx+350+20, ChartPanel.Y+nPixelOriginy);				
-			layoutRect1 = new RectangleF(startPoint.X, startPoint.Y, ChartPanel.W, ChartPanel.H);
+			labelRect = new RectangleF(startPoint.X, startPoint.Y, ChartPanel.W, ChartPanel.H);
 			
 			if (bZone4801Hit)
 				strText = "8HR:Z1";
@@ -494,10 +494,10 @@ namespace NinjaTrader.NinjaScript.Indicators.SOLMEREN123
 			else	
 				strText = "8HR";
 						
-			RenderTarget.DrawText(strText, testFontFormat1, layoutRect1, dxmBrushes["pFontColor"].DxBrush);			
+			RenderTarget.DrawText(strText, labelFormat, labelRect, dxmBrushes["pFontColor"].DxBrush);			
 
 			startPoint = new Vector2(ChartPanel.X+nPixelOriginx+385+30, ChartPanel.Y+nPixelOriginy);				
-			layoutRect1 = new RectangleF(startPoint.X, startPoint.Y, ChartPanel.W, ChartPanel.H);
+			labelRect = new RectangleF(startPoint.X, startPoint.Y, ChartPanel.W, ChartPanel.H);
 			
 			if (bZoneDay1Hit)
 				strText = "DAY:Z1";
@@ -508,8 +508,8 @@ namespace NinjaTrader.NinjaScript.Indicators.SOLMEREN123
 			else	
 				strText = "DAY";
 						
-			RenderTarget.DrawText(strText, testFontFormat1, layoutRect1, dxmBrushes["pFontColor"].DxBrush);			
-			testFontFormat1.Dispose();
+			RenderTarget.DrawText(strText, labelFormat, labelRect, dxmBrushes["pFontColor"].DxBrush);			
+			labelFormat.Dispose();
 			RenderTarget.AntialiasMode = oldAntialiasMode;
 		}
 		
